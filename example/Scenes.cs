@@ -1,0 +1,73 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The game's two scenes, built in code as the engine would load them from the build settings:
+/// no art, so sounds are silent placeholders and materials are blank.
+/// </summary>
+public static class Scenes
+{
+    public static void Register()
+    {
+        SceneManager.scenes["Main Menu"] = MainMenu;
+        SceneManager.scenes["Main Level"] = MainLevel;
+    }
+
+    static void MainMenu()
+    {
+        new GameObject("Play Button").AddComponent<MainMenu>();
+    }
+
+    /// <summary>Units: the player is 1 wide and 2 tall, the ground's top is at y 0.</summary>
+    static void MainLevel()
+    {
+        Text textBox = new GameObject("Text Box").AddComponent<Text>();
+        Image black = new GameObject("Black").AddComponent<Image>();
+        black.color = new Color(0, 0, 0);
+
+        GameObject player = Block("Player", "Player", -0.5f, 0.5f, 0, 2);
+        player.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
+        player.AddComponent<AudioSource>();
+        GameObject mesh = Child("Mesh", player);
+        mesh.AddComponent<Animator>();
+        Child("Glow", player).AddComponent<ParticleSystem>();
+        GameObject ambient = Child("Ambient Sound", player);
+        ambient.AddComponent<AudioSource>();
+        ambient.AddComponent<AmbientSoundHandler>().Set("windSound", new AudioClip("wind", 4)).Set("shiftSound", new AudioClip("shift", 2));
+        Camera cam = Child("Main Camera", player).AddComponent<Camera>();
+        cam.transform.localPosition = new Vector3(0, 1, -10);
+        CharacterScript character = player.AddComponent<CharacterScript>();
+        character.moveSpeed = 12500;
+        character.topSpeed = 10;
+        character.fallSpeed = 100;
+        character.jumpVel = 200;
+        character.textBox = textBox;
+        character.cam = cam;
+        character.black = black;
+        character.characterMesh = mesh;
+        character.Set("footSounds", Enumerable.Range(0, 7).Select(i => new AudioClip(i == 6 ? "jump" : "footstep " + i, 0.15f)).ToArray());
+
+        Block("Ground", "Ground", -30, 13, -1, 0);
+    }
+
+    /// <summary>An object with a box collider between the given edges, placed at the box's centre.</summary>
+    static GameObject Block(string name, string tag, float left, float right, float bottom, float top, bool trigger = false)
+    {
+        GameObject block = new GameObject(name) { tag = tag };
+        block.transform.position = new Vector3((left + right) / 2, (bottom + top) / 2, 0);
+        BoxCollider box = block.AddComponent<BoxCollider>();
+        box.size = new Vector3(right - left, top - bottom, 1);
+        box.isTrigger = trigger;
+        return block;
+    }
+
+    static GameObject Child(string name, GameObject parent)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = Vector3.zero;
+        return child;
+    }
+}
