@@ -50,6 +50,29 @@ public static class Scenes
         character.Set("footSounds", Enumerable.Range(0, 7).Select(i => new AudioClip(i == 6 ? "jump" : "footstep " + i, 0.15f)).ToArray());
 
         Block("Ground", "Ground", -30, 13, -1, 0);
+        Npc("Courage NPC", 0, 7);
+        Platform("Wall", 10, 11, 0, 4, 1, 0);
+        Platform("Courage Bridge", 13, 17, -1, 0, 0, 0);
+        Platform("Snowfield", 17, 26, -1, 0, 2, 0);
+        Npc("Desperation NPC", 1, 20);
+        Platform("Desperation Bridge", 26, 29, -1, 0, 0, 1);
+        Block("Far Ground", "Ground", 29, 40, -1, 0);
+    }
+
+    static void Npc(string name, int character, float x)
+    {
+        Block(name, "NPC", x - 0.5f, x + 0.5f, 0, 2, true).AddComponent<NPCTalker>().character = character;
+    }
+
+    /// <summary>A Ground platform that fades in (shiftBehaviour 0), out (1) or never (2) on its shift.</summary>
+    static PlatformBehaviour Platform(string name, float left, float right, float bottom, float top, int shiftBehaviour, int shiftOrder, string tag = "Ground")
+    {
+        GameObject block = Block(name, tag, left, right, bottom, top);
+        block.AddComponent<MeshRenderer>();
+        PlatformBehaviour platform = block.AddComponent<PlatformBehaviour>();
+        platform.shiftBehaviour = shiftBehaviour;
+        platform.shiftOrder = shiftOrder;
+        return platform;
     }
 
     /// <summary>An object with a box collider between the given edges, placed at the box's centre.</summary>
