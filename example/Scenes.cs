@@ -56,7 +56,44 @@ public static class Scenes
         Platform("Snowfield", 17, 26, -1, 0, 2, 0);
         Npc("Desperation NPC", 1, 20);
         Platform("Desperation Bridge", 26, 29, -1, 0, 0, 1);
-        Block("Far Ground", "Ground", 29, 40, -1, 0);
+        Block("Far Ground", "Ground", 29, 46, -1, 0);
+        Block("Campfire", "Untagged", 30, 31, 0, 1, true).AddComponent<CampfireBehavior>();
+        GameObject snowball = Block("Snowball", "Snowball", 33.4f, 34.6f, 0, 1.2f);
+        snowball.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
+        snowball.AddComponent<AudioSource>();
+        snowball.AddComponent<SnowballBehaviour>().Set("rollSound", new[] { new AudioClip("roll 0", 1), new AudioClip("roll 1", 1) });
+        // Narrower than the snowball that rests on it and low enough to jump over with it.
+        Button(1, 40.2f, 41, 1.05f);
+        PlatformBehaviour moving = Platform("Moving Platform", 46, 49, -1, 0, 2, 0, "MovingPlatform");
+        moving.moveSpeed = 2;
+        moving.moveDistance = 5;
+        moving.button = 1;
+        Block("Pit", "Untagged", 46, 54, -9, -8, true).AddComponent<WarpBack>().Set("warpHere", Point("Warp Point", 44.5f, 1));
+        Block("Ground Past The Pit", "Ground", 54, 59.5f, -1, 0);
+        // The elevator rests flush in a shaft; its button reaches up the shaft, so a rider keeps it pressed.
+        Block("Shaft", "Ground", 59.5f, 61.5f, -1.3f, -0.3f);
+        ElevatorBehaviour elevator = Block("Elevator", "MovingPlatform", 59.5f, 61.5f, -0.3f, 0).AddComponent<ElevatorBehaviour>();
+        elevator.moveSpeed = 2;
+        elevator.moveDistance = 4;
+        elevator.button = 2;
+        Button(2, 58.5f, 62, 5.5f);
+        Block("Ground Past The Shaft", "Ground", 61.5f, 70, -1, 0);
+    }
+
+    /// <summary>A pressure button's trigger, from under the ground up to top: sunk one unit, it still holds what presses it.</summary>
+    static void Button(int platformNum, float left, float right, float top)
+    {
+        GameObject button = Block("Button " + platformNum, "Untagged", left, right, -0.7f, top, true);
+        button.AddComponent<AudioSource>();
+        button.AddComponent<ButtonBehaviour>().Set("buttonOn", new AudioClip("button on", 0.2f)).Set("buttonOff", new AudioClip("button off", 0.2f))
+            .platformNum = platformNum;
+    }
+
+    static Transform Point(string name, float x, float y)
+    {
+        Transform point = new GameObject(name).transform;
+        point.position = new Vector3(x, y, 0);
+        return point;
     }
 
     static void Npc(string name, int character, float x)

@@ -121,7 +121,7 @@ namespace UnityEngine
                 {
                     foreach (BoxCollider other in boxes.Where(b => b.gameObject != body.gameObject && !b.isTrigger))
                     {
-                        PushOut(body, own, other);
+                        PushOut(body, own, other, boxes);
                     }
                 }
             }
@@ -164,9 +164,10 @@ namespace UnityEngine
 
         /// <summary>
         /// Along the shallowest axis the body may move: a body walking into another rigidbody pushes it in
-        /// x where its constraints allow; otherwise the body is pushed out and its speed into the box stops.
+        /// x where its constraints allow, as far as the boxes behind let it go; otherwise, or for what is
+        /// left, the body is pushed out and its speed into the box stops.
         /// </summary>
-        private static void PushOut(Rigidbody body, BoxCollider own, BoxCollider other)
+        private static void PushOut(Rigidbody body, BoxCollider own, BoxCollider other, List<BoxCollider> boxes)
         {
             Vector3 overlap = Overlap(own, other);
             if (overlap.x <= skin || overlap.y <= skin || overlap.z <= skin)
@@ -181,9 +182,14 @@ namespace UnityEngine
             Vector3 step = Vector3.zero;
             step[axis] = own.min[axis] + own.max[axis] < other.min[axis] + other.max[axis] ? -overlap[axis] : overlap[axis];
             Rigidbody pushed = other.GetComponent<Rigidbody>();
-            if (axis == 0 && pushed != null && !pushed.Frozen(0) && body.velocity.x * step.x < 0)
+            if (boxes != null && axis == 0 && pushed != null && !pushed.Frozen(0) && body.velocity.x * step.x < 0)
             {
                 pushed.transform.position -= step;
+                foreach (BoxCollider behind in boxes.Where(b => b.gameObject != other.gameObject && b.gameObject != body.gameObject && !b.isTrigger))
+                {
+                    PushOut(pushed, other, behind, null);
+                }
+                PushOut(body, own, other, null);
                 return;
             }
             body.transform.position += step;
