@@ -50,6 +50,23 @@ public static class Scenes
         character.Set("footSounds", Enumerable.Range(0, 7).Select(i => new AudioClip(i == 6 ? "jump" : "footstep " + i, 0.15f)).ToArray());
 
         Block("Ground", "Ground", -30, 13, -1, 0);
+        // Left of the start: the beast, whose charge runs along +x through the start, and the end behind it.
+        Block("End", "EndTrigger", -24, -22, 0, 2, true);
+        GameObject beast = Block("Beast", "Untagged", -15, -13, 0, 2);
+        BoxCollider sight = beast.AddComponent<BoxCollider>();
+        sight.center = new Vector3(4, 0.4f, 0);
+        sight.size = new Vector3(14, 2.8f, 1);
+        sight.isTrigger = true;
+        beast.AddComponent<AudioSource>();
+        GameObject[] eyes = { Child("Eye 1", beast), Child("Eye 2", beast) };
+        foreach (GameObject eye in eyes)
+        {
+            eye.AddComponent<MeshRenderer>().material.color = new Color(0, 0, 0);
+        }
+        beast.AddComponent<BeastBehaviour>().Set("chargeDistance", 14f).Set("warpHere", Point("Beast Warp Point", 3, 1))
+            .Set("smoke", Child("Smoke", beast).AddComponent<ParticleSystem>()).Set("power", Child("Power", beast).AddComponent<ParticleSystem>())
+            .Set("eye1", eyes[0]).Set("eye2", eyes[1]).Set("normal", new Color(1, 0, 0)).Set("stunned", new Color(0, 0.6f, 1))
+            .Set("warySound", new AudioClip("wary growl", 2)).Set("chargeSound", new AudioClip("charge", 1.5f));
         Npc("Courage NPC", 0, 7);
         Platform("Wall", 10, 11, 0, 4, 1, 0);
         Platform("Courage Bridge", 13, 17, -1, 0, 0, 0);
