@@ -165,7 +165,7 @@ namespace UnityEngine
         /// <summary>
         /// Along the shallowest axis the body may move: a body walking into another rigidbody pushes it in
         /// x where its constraints allow, as far as the boxes behind let it go; otherwise, or for what is
-        /// left, the body is pushed out and its speed into the box stops.
+        /// left, the body is pushed out and its speed into the box stops. Without boxes it pushes nothing.
         /// </summary>
         private static void PushOut(Rigidbody body, BoxCollider own, BoxCollider other, List<BoxCollider> boxes)
         {
