@@ -126,6 +126,7 @@ namespace UnityEngine
                 }
             }
 
+            var moving = new HashSet<GameObject>(bodies.Select(b => b.gameObject));
             var touching = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
             {
@@ -133,7 +134,7 @@ namespace UnityEngine
                 {
                     BoxCollider a = boxes[i], b = boxes[j];
                     Vector3 overlap = Overlap(a, b);
-                    if (a.gameObject != b.gameObject && (a.GetComponent<Rigidbody>() != null || b.GetComponent<Rigidbody>() != null)
+                    if (a.gameObject != b.gameObject && (moving.Contains(a.gameObject) || moving.Contains(b.gameObject))
                         && overlap.x >= -skin && overlap.y >= -skin && overlap.z >= -skin)
                     {
                         touching.Add((a, b));
