@@ -9,13 +9,19 @@ public class DialogueTests : LevelTest
     static MeshRenderer Look(string name) => Find<MeshRenderer>(name);
     static float Dissolve(string name) => Look(name).material.GetFloat("_DissolveAmount");
 
-    /// <summary>From line 0: on to the cutscene, through it to the last line, then past it.</summary>
-    static void FinishDialogue()
+    /// <summary>From line 0 on to the second-to-last line, which starts the cutscene.</summary>
+    static void StartCutscene()
     {
         for (int i = 0; i < 6; i++)
         {
             Program.Run("interact");
         }
+    }
+
+    /// <summary>From line 0: through the cutscene to the last line, then past it.</summary>
+    static void FinishDialogue()
+    {
+        StartCutscene();
         Program.Run("wait 300");
         Program.Run("interact");
     }
@@ -63,10 +69,7 @@ public class DialogueTests : LevelTest
     {
         Camera cam = Player.cam;
         Program.Run("right 70");
-        for (int i = 0; i < 6; i++)
-        {
-            Program.Run("interact");
-        }
+        StartCutscene();
         while (Player.playerPower == 0)
         {
             Program.Run("wait 1");
