@@ -55,6 +55,8 @@ public class BeastBehaviour : MonoBehaviour
                 if(playerScript.playerPower >= 1 && playerScript.IsStaring(myTransform.position))
                 {
                     chargeTimer = 0;
+                    isCharging = false;
+                    chargeTraveled = 0;
                     stunTimer = 5f;
                     voice.clip = warySound;
                     voice.volume = 0.6f;

@@ -65,7 +65,7 @@ public class SnowballBehaviour : MonoBehaviour
 
     public void Respawn()
     {
-        // Only position is reset; any velocity it had is kept.
         myTransform.position = myHome;
+        rb.velocity = Vector3.zero;
     }
 }

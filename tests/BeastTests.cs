@@ -51,6 +51,20 @@ public class BeastTests : LevelTest
     }
 
     [Fact]
+    public void StunDuringAChargeEndsThatCharge()
+    {
+        Player.playerPower = 1;
+        Place("Player", -11, 1);
+        Program.Run("wait 120");
+        Assert.Contains("sound charge on Beast", Output("right 35"));
+        Program.Run("wait 3");
+        Assert.Equal(stunned, Eyes);
+        Program.Run("left 15");
+        Program.Run("wait 355");
+        Assert.Contains("sound charge on Beast", Output("right 35"));
+    }
+
+    [Fact]
     public void LeavingItsSightSendsItHomeAndRestartsItsDelay()
     {
         Program.Run("left 30");
